@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -5,10 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The stand-in's scenes, singletons and PlayerPrefs are global.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-// One test a job of shared/jobs.md, then the rules they rest on; each starts from a fresh "Main Menu".
+// One test a job of shared/jobs.md, then the rules they rest on. The stand-in's state is global: the tests
+// share one class, so they run one at a time, and each starts from a fresh "Main Menu".
 public class JobTests
 {
     public JobTests() => Host.Start(1);
@@ -61,6 +60,14 @@ public class JobTests
         Assert.True(Host.Click("Finish Button"));
     }
 
+    // A restart of the program: the kept managers gone, the saved settings left.
+    private static void Restart()
+    {
+        Object.Destroy(GameObject.Find("Managers"));
+        SceneManager.LoadScene("Main Menu");
+        Host.Wait(Host.FrameTime);
+    }
+
     [Fact]
     public void MainMenuShowsScoresAndSelectedSkin()
     {
@@ -102,14 +109,17 @@ public class JobTests
     {
         Host.Click("Play Button");
         Player.instance.transform.position = new Vector3(0, -100, 0);
-        Object.Destroy(GameObject.Find("Shredder"));
-        for (int look = 0; look < 20; look++)
+        var blocksOfLines = new Dictionary<Transform, Block[]>();
+        for (int look = 0; look < 40; look++)
         {
             Host.Wait(1.5f);
+            // Each line is seen whole in the screen's upper half, once its spawners have started.
+            foreach (Transform line in LineSpawner.instance.transform.Cast<Transform>().Where(line => line.position.y > 0 && line.position.y < 5.9f))
+                blocksOfLines[line] = line.GetComponentsInChildren<Block>();
             foreach (TextMesh points in Object.FindObjectsOfType<TextMesh>().Where(text => text.name == "Points"))
                 Assert.InRange(int.Parse(points.text), 1, Mathf.Clamp(LineSpawner.instance.linesSpawned - 1, 1, 9));
         }
-        var lines = LineSpawner.instance.transform.Cast<Transform>().Select(line => line.GetComponentsInChildren<Block>()).ToList();
+        var lines = blocksOfLines.Values;
         var special = lines.Select(line => line.Count(block => block.name == "Speed" || block.name == "Shield")).ToList();
         Assert.InRange(special.Max(), 1, 1);
         int normal = lines.Sum(line => line.Length) - special.Sum(), empty = lines.Count * 5 - normal - special.Sum();
@@ -334,10 +344,7 @@ public class JobTests
         Assert.Equal("12", TextOf("Best Score Text"));
         Play();
         Finish(5);
-        // A restart of the program: the kept managers gone, the saved settings left.
-        Object.Destroy(GameObject.Find("Managers"));
-        SceneManager.LoadScene("Main Menu");
-        Host.Wait(Host.FrameTime);
+        Restart();
         Assert.Equal("5", TextOf("Score Text"));
         Assert.Equal("12", TextOf("Best Score Text"));
     }
@@ -358,6 +365,8 @@ public class JobTests
         Assert.Equal("Gold Snake Head", HeadSprite);
         Finish(40);
         Assert.False(Shown("New Skin Panel"));
+        Restart();
+        Assert.Equal("Gold Snake Head", ImageOf("Selected Skin Image"));
     }
 
     [Fact]
