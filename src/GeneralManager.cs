@@ -23,6 +23,7 @@ public class GeneralManager : MonoBehaviour
             instance = this;
             DontDestroyOnLoad(gameObject);
             LoadStats();
+            objectScaleMultiplier = (float)Screen.width / Screen.height / (9f / 16f);
         }
         else if (instance != this)
             Destroy(gameObject);
@@ -68,6 +69,5 @@ public class GeneralManager : MonoBehaviour
         lastScore = PlayerPrefs.GetInt("LastScore");
         bestScore = PlayerPrefs.GetInt("BestScore");
         extraLives = PlayerPrefs.GetInt("ExtraLives", startExtraLives);
-        objectScaleMultiplier = (float)Screen.width / Screen.height / (9f / 16f);
     }
 }

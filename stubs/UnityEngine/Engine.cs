@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, not the engine: the frame step that the host runs, sending the game's messages.
+// Stand-in for the Unity engine, not the engine: the frame step that the host runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,7 +71,7 @@ namespace UnityEngine
 
         private static void Enter(Collider2D self, Collider2D other)
         {
-            if (!self || !other || !self.enabled || !other.enabled || !other.gameObject.activeInHierarchy)
+            if (!self || !other || !self.enabled || !other.enabled)
                 return;
             foreach (MonoBehaviour behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
                 Call(behaviour, "OnTriggerEnter2D", () => { }, other);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, not the engine: UI, pointer events and scene loading, as the game and the host call them.
+// Stand-in for the Unity engine, not the engine: UI, pointer events and scene loading.
 using System;
 using System.Collections.Generic;
 using System.Linq;

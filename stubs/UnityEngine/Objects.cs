@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, not the engine: its objects, components and hierarchy, as the game's scripts use them.
+// Stand-in for the Unity engine, not the engine: objects, components and their hierarchy.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

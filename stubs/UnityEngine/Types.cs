@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, not the engine: values, screen, time, randomness, saved settings and the components the game reads. Nothing is drawn.
+// Stand-in for the Unity engine, not the engine: values, screen, time, settings and the components the game reads.
 using System;
 using System.Collections.Generic;
 
