@@ -28,8 +28,8 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Keeps the prefab scale so growth multiplies the original size, not the current one.
     /// </summary>
-    private float currentHeadScale = 1;         //natural size of players head
-    private float currentBodyScale = 1;         //natural size of players body
+    private float naturalHeadScale = 1;         //natural size of players head
+    private float naturalBodyScale = 1;         //natural size of players body
 
     private void Awake()
     {
@@ -46,7 +46,7 @@ public class Player : MonoBehaviour
 
     private void Update()
     {
-        MovePlayerbody();
+        MovePlayerBody();
         HandleShield();
     }
 
@@ -150,8 +150,8 @@ public class Player : MonoBehaviour
     {
         // Integer division scales in steps: size 0 to 9 gives x1, 10 to 19 gives x2, 25 gives x3.
         int multiplier = playerSize / 10 + 1;
-        float headScale = currentHeadScale * multiplier;
-        float bodyScale = currentBodyScale * multiplier;
+        float headScale = naturalHeadScale * multiplier;
+        float bodyScale = naturalBodyScale * multiplier;
 
         Vector3 headScaleVec = new Vector3(headScale, headScale, headScale);
         Vector3 bodyScaleVec = new Vector3(bodyScale, bodyScale, bodyScale);
@@ -196,7 +196,7 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Player body parts move
     /// </summary>
-    private void MovePlayerbody()
+    private void MovePlayerBody()
     {
         //update players body part position
         for (int i = 0; i < bodyTransforms.Length; i++)
@@ -223,20 +223,20 @@ public class Player : MonoBehaviour
     {
         // Expects the order root, head, size text, then body parts; the array includes the root's
         // own Transform at index 0.
-        Transform[] playerTransform = FindObjectOfType<Player>().GetComponentsInChildren<Transform>();
+        Transform[] playerTransforms = FindObjectOfType<Player>().GetComponentsInChildren<Transform>();
 
-        headTransform = playerTransform[1];
-        currentHeadScale = headTransform.localScale.x;
+        headTransform = playerTransforms[1];
+        naturalHeadScale = headTransform.localScale.x;
         headSpriteRenderer = headTransform.GetComponent<SpriteRenderer>();
-        sizeText = playerTransform[2].gameObject.GetComponent<TextMesh>();
+        sizeText = playerTransforms[2].gameObject.GetComponent<TextMesh>();
         sizeText.text = playerSize.ToString();
 
         // Needs at least one body part, since index 0 is read below.
-        bodyTransforms = new Transform[playerTransform.Length - 3];
+        bodyTransforms = new Transform[playerTransforms.Length - 3];
         for (int i = 0; i < bodyTransforms.Length; i++)
-            bodyTransforms[i] = playerTransform[i + 3];
+            bodyTransforms[i] = playerTransforms[i + 3];
 
-        currentBodyScale = bodyTransforms[0].localScale.x;
+        naturalBodyScale = bodyTransforms[0].localScale.x;
 
         bodySpriteRenderers = new SpriteRenderer[bodyTransforms.Length];
         for (int i = 0; i < bodyTransforms.Length; i++)
