@@ -57,11 +57,11 @@ public class Block : MonoBehaviour
     /// </summary>
     private void GreenBlock()
     {
-        //zliczanie pkt in game
+        //zliczanie pkt w grze
         GameLogicManager.instance.gameScore += points;
         // Score is added even with the shield up; only the size change is skipped.
         GameUIManager.instance.UpdateGameScoreText();
-        //animacja wygenerowanego elementu в dependence on number of points
+        //animacja wygenerowanego elementu w zaleznosci od liczby pkt
         GameUIManager.instance.GreenFloatingText(points, transform);
         //jezeli tarcza nie jest aktywna
         if (!Player.instance.shieldUp)
@@ -74,7 +74,7 @@ public class Block : MonoBehaviour
     /// </summary>
     private void RedBlock()
     {
-        //wyswietlenie animacji dla wygenerowanego elementu w зависимости от liczby pkt 
+        //wyswietlenie animacji dla wygenerowanego elementu w zaleznosci od liczby pkt
         GameUIManager.instance.RedFloatingText(points, transform);
         //jezeli tarcza nie jest aktywna
         if (!Player.instance.shieldUp)
@@ -87,11 +87,11 @@ public class Block : MonoBehaviour
     /// </summary>
     private void DoubleBlock()
     {
-        //zliczanie pkt in game
+        //zliczanie pkt w grze
         GameLogicManager.instance.gameScore += Player.instance.playerSize;
         // Score gains the size before doubling, e.g. size 6 adds 6 to score, then size becomes 12.
         GameUIManager.instance.UpdateGameScoreText();
-        //animacja wygenerowanego elementu в dependence on number of points
+        //animacja wygenerowanego elementu w zaleznosci od liczby pkt
         GameUIManager.instance.GreenFloatingText(Player.instance.playerSize, transform);
         //jezeli tarcza nie jest aktywna
         if (!Player.instance.shieldUp)
@@ -104,7 +104,7 @@ public class Block : MonoBehaviour
     /// </summary>
     private void HalfBlock()
     {
-        //wyswietlenie animacji dla wygenerowanego elementu w зависимости от liczby pkt 
+        //wyswietlenie animacji dla wygenerowanego elementu w zaleznosci od liczby pkt
         GameUIManager.instance.RedFloatingText(Player.instance.playerSize / 2, transform);
         //jezeli tarcza nie jest aktywna
         if (!Player.instance.shieldUp)

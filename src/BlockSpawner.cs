@@ -7,13 +7,13 @@ using UnityEngine;
 public class BlockSpawner : MonoBehaviour
 {
     [SerializeField] private GameObject[] blocks;         //tablica - rodzaje blokow zielony czerwone
-    [SerializeField] private GameObject[] specialBlocks;  //tablica - specjalne bloki objects
+    [SerializeField] private GameObject[] specialBlocks;  //tablica - specjalne bloki
 
     void Start()
     {
         // The integer Range excludes its upper bound, so values run 0 to 4.
         int random = Random.Range(0, 5);
-        //choose random numer i jezeli losowanie sie uda gracz dostanie bloki
+        //losowanie liczby i jezeli losowanie sie uda gracz dostanie bloki
         if (random < 4)
         {
             //losowanie czy zespawnuje sie specjalny blok
@@ -22,7 +22,7 @@ public class BlockSpawner : MonoBehaviour
             //jezeli 0-7 zwyke bloki
             if (randomSpecial < 8)
                 SpawnBlock();
-            //jezeli 8-9 specjal blok
+            //jezeli 8-9 specjalny blok
             else
                 SpawnSpecialBlock();
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FloatingText : MonoBehaviour
 {
-    private float floatTimer;                   //czas ruchu element
+    private float floatTimer;                   //czas ruchu elementu
     private float multiplier;                   //mnoznik dystansu przesuniecia floating elementu - zaleznie od wielkoscu ekranu
 
     /// <summary>
