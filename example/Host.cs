@@ -37,7 +37,7 @@ public static class Host
     public static void Main(string[] args)
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Start(args.Length > 0 ? int.Parse(args[0]) : (int?)null);
+        Start(args.Length > 0 ? int.Parse(args[0]) : null);
         string line;
         while ((line = Console.ReadLine()) != null)
             Console.Write(Run(line.Trim()));
